@@ -1,0 +1,15 @@
+/// <summary>
+/// The states that GameManager switches on.
+/// </summary>
+public enum GameState
+{
+    Menu,
+    Setup,
+    NewGrid,
+    SpawnPlayer,
+    SpawnEnemies,
+    PlayerTurn,
+    EnemyTurn,
+    Lose,
+    Load
+}
