@@ -138,6 +138,7 @@ public class GameManager : MonoBehaviour
         // turn.
         if (EnemyManager.Instance.AreThereEnemies())
         {
+            GridManager.Instance.ClearPlayerHighlights();
             playerEndedTurn = true;
             Player nextPlayer = PlayerManager.Instance.PassPlayer();
             EnemyManager.Instance.DecideNextMove(nextPlayer);
