@@ -72,6 +72,7 @@ public class GameTests
         var x = player.GetPlayerPosX();
         var y = player.GetPlayerPosY();
         Do("click " + x + " " + (y + 3));
+        Kill(Enemies()[0]);
         Assert.Equal((x, y), (player.GetPlayerPosX(), player.GetPlayerPosY()));
         Assert.Equal(1, GameManager.Instance.GetTurnAmount());
 
@@ -106,10 +107,11 @@ public class GameTests
         {
             var player = ThePlayer();
             Assert.Equal(0, LevelManager.Instance.GetLevel());
-            while (ThePlayer() == player)
+            for (var kill = 0; kill < 20 && ThePlayer() == player; kill++)
             {
                 Kill(Enemies()[0]);
             }
+            Assert.NotSame(player, ThePlayer());
             Assert.Single(UnityEngine.Object.FindObjectsOfType<Player>());
             Assert.Equal(GridManager.Instance.gridWidth * GridManager.Instance.gridHeight, GameObject.FindGameObjectsWithTag("Tile").Length);
             Assert.NotEmpty(Enemies());
@@ -153,6 +155,7 @@ public class GameTests
         Assert.Equal(("10", 100u), (Label("HealCost"), DungeonTraderGlobalVar.MoneyBalance));
         Assert.StartsWith("== Game", Do("click Close"));
         Assert.Equal(2, GameManager.Instance.GetTurnAmount());
+        Assert.DoesNotContain("E", screen.Split("HP:")[0]);
     }
 
     [Fact]
@@ -170,6 +173,9 @@ public class GameTests
         Do("type InvestAmount ten");
         Do("click Invest");
         Assert.Equal(("7", "3", "ten"), (Label("Money"), Label("Invested"), Label("InvestAmount")));
+        Do("type InvestAmount 8");
+        Do("click Invest");
+        Assert.Equal(("7", "3", ""), (Label("Money"), Label("Invested"), Label("InvestAmount")));
         Do("type CashoutAmount 5");
         Do("click Cashout");
         Assert.Equal(("7", "3", ""), (Label("Money"), Label("Invested"), Label("CashoutAmount")));
