@@ -10,10 +10,10 @@ public class InvestOpenButton : MonoBehaviour
     public Button button;
     void Start()
     {
-        button.onClick.AddListener(ExitFunction);
+        button.onClick.AddListener(OpenFunction);
     }
 
-    void ExitFunction()
+    void OpenFunction()
     {
         canvasGroup.alpha = 1f;
         canvasGroup.interactable = true;
