@@ -15,10 +15,10 @@ public class StartButtonScript : MonoBehaviour
 
     void Start()
     {
-        StartButton.onClick.AddListener(CloseShop);
+        StartButton.onClick.AddListener(StartGame);
     }
 
-    public void CloseShop()
+    public void StartGame()
     {
         GameHealthLabel.text = DungeonTraderGlobalVar.Health + "";
         GameCamera.gameObject.SetActive(true);
