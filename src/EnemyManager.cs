@@ -137,7 +137,7 @@ public class EnemyManager : MonoBehaviour
             value.SubstractHP(player.GetPlayerAttack());
             if (value.GetEnemyHealth() <= 0)
             {
-                player.SetPlayerCash(value.GetReward());
+                player.AddPlayerCash(value.GetReward());
                 // Mirrors the running cash into the global balance that PlayerInit reads back on
                 // each player turn.
                 DungeonTraderGlobalVar.MoneyBalance = (uint) player.GetPlayerCash();

@@ -74,9 +74,8 @@ public class Player : MonoBehaviour
         return money;
     }
 
-    public void SetPlayerCash(int v)
+    public void AddPlayerCash(int v)
     {
-        // Despite the name, this adds the reward to the balance instead of overwriting it.
         money += v;
     }
 }
