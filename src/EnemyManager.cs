@@ -105,8 +105,7 @@ public class EnemyManager : MonoBehaviour
     {
         foreach (KeyValuePair<Vector2, Enemy> tile in enemies)
         {
-            var tmp = new Vector2(tile.Key.x,tile.Key.y);
-            tile.Value.EnemyGetPos(tmp);
+            tile.Value.EnemyGetPos(tile.Key);
         }
     }
 

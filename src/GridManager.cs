@@ -42,7 +42,7 @@ public class GridManager : MonoBehaviour
         
         // Centres the camera on the grid and backs it off in proportion to the height so the whole
         // room fits.
-        gameCamera.transform.position = new Vector3((float) gridWidth / 2 - 0.5f, (float) gridHeight / 2 - 0.5f, 0 - (float)(gridHeight * 3));
+        gameCamera.transform.position = new Vector3((float) gridWidth / 2 - 0.5f, (float) gridHeight / 2 - 0.5f, 0 - gridHeight * 3);
         GameManager.Instance.UpdateGameState(GameState.SpawnPlayer);
     }
 
