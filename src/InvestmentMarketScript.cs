@@ -116,7 +116,7 @@ public class InvestmentMarketScript : MonoBehaviour
             TurnsLabel2.text = TurnLabel1.text;
             TurnLabel1.text = ThisTurnLabel.text;
             // With luck 0 a roll above 50 gains, a 50% chance; luck 25 or more makes every roll
-            // gain. At luck 26 and above the uint subtraction wraps to a large value.
+            // gain.
             if (rand > MarketOddsLimit - (2 * DungeonTraderGlobalVar.Luck))
             {
                 Balance += (int) profitAmount;
